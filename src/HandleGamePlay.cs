@@ -347,6 +347,7 @@ public class HandleGamePlay : MonoBehaviour
 
     public void NextLevel()
     {
+        GetData.getdata.level++;
         Application.LoadLevel("GamePlay");
     }
 

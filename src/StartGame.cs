@@ -29,9 +29,7 @@ public class StartGame : MonoBehaviour
         {
             StartCoroutine(GiaiNenCD3());
         }
-        // All prefs are wiped on every menu load, so hint counts and sound setting reset each time
-        // and setPlayerPref restores 11 (shown as 10).
-        PlayerPrefs.DeleteAll();
+        StartCoroutine(DropLogo());
         // countPlay is static and survives scene reloads, so ads and the SDK are set up once per
         // app run.
         if (countPlay == 0)
