@@ -62,7 +62,7 @@ public static class Host
         string[] words = line.Trim().Split(' ', 2);
         if (words[0] == "click" && words.Length == 2)
         {
-            Button button = Player.objects.FirstOrDefault(o => o.name == words[1] && o.activeInHierarchy && o.GetComponent<Button>() != null)?.GetComponent<Button>();
+            Button button = Player.objects.Where(o => o.name == words[1] && o.activeInHierarchy).Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b != null);
             if (button == null)
             {
                 Console.WriteLine("no button " + words[1] + " on the screen");
@@ -89,9 +89,10 @@ public static class Host
         foreach (GameObject o in Player.objects.Where(o => o.activeInHierarchy && o.transform.parent?.GetComponent<Button>() == null))
         {
             Text text = o.GetComponent<Button>() != null ? o.GetComponentInChildren<Text>() : o.GetComponent<Text>();
-            if (text != null || o.GetComponent<Image>() != null)
+            Image image = o.GetComponent<Image>();
+            if (text != null || image != null)
             {
-                screen.WriteLine(o.name + ": " + (text != null ? text.text : o.GetComponent<Image>().sprite?.name));
+                screen.WriteLine(o.name + ": " + (text != null ? text.text : image.sprite?.name));
             }
         }
         screen.WriteLine(">");
