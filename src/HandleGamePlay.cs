@@ -36,7 +36,7 @@ public class HandleGamePlay : MonoBehaviour
     public GameObject FadeAns;
     private int del;
     private int open;
-    private bool hihi = true;
+    private bool unsolved = true;
     public SimpleSQL.SimpleSQLManager dbManager;
     public GameObject arrayanswer;
 
@@ -181,11 +181,11 @@ public class HandleGamePlay : MonoBehaviour
             }
             ControllSound.cs.PlaySound(SoundGame.tapSelect);
 
-            // hihi goes false once solved, so the win runs once and later taps and hints do
+            // unsolved goes false once solved, so the win runs once and later taps and hints do
             // nothing.
-            if (nd.Equals(answer) && hihi)
+            if (nd.Equals(answer) && unsolved)
             {
-                hihi = false;
+                unsolved = false;
                 ShowAnser();
             }
             else if (nd.Length == answer.Length)
@@ -215,7 +215,7 @@ public class HandleGamePlay : MonoBehaviour
     {
         if (!checkdel[i])
         {
-            if (hihi)
+            if (unsolved)
             {
                 Debug.Log(str[i]);
                 str[i] = "\0";
@@ -258,7 +258,7 @@ public class HandleGamePlay : MonoBehaviour
     /// </summary>
     public void RemoveSymbol()
     {
-        if (PlayerPrefs.GetInt("del") > 1 && hihi)
+        if (PlayerPrefs.GetInt("del") > 1 && unsolved)
         {
             for (int j = 0; j < TraLoi.Length; j++)
             {
@@ -332,9 +332,9 @@ public class HandleGamePlay : MonoBehaviour
                 Debug.Log(temp);
                 ControllSound.cs.PlaySound(SoundGame.openRight);
 
-                if (nd.Equals(answer) && hihi)
+                if (nd.Equals(answer) && unsolved)
                 {
-                    hihi = false;
+                    unsolved = false;
                     ShowAnser();
                 }
                 return;
@@ -412,7 +412,7 @@ public class HandleGamePlay : MonoBehaviour
     /// </summary>
     public void ClearAlpha()
     {
-        if (hihi)
+        if (unsolved)
         {
             for (int i = 0; i < str.Length; i++)
             {
