@@ -12,7 +12,7 @@ public class HandleGamePlay : MonoBehaviour
     private string alpha = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
     private string dapan;
     private string nd = string.Empty;
-    private string s = string.Empty;
+    private string tiles = string.Empty;
     [Header("Show Text")]
     public Text txtDapAn;
     public Text CurrentLevel;
@@ -30,7 +30,7 @@ public class HandleGamePlay : MonoBehaviour
     private string answer;
     private List<tbsong_lv1> dsach;
     private bool[] checkdel;
-    private string[] str;
+    private string[] slots;
     private int[] vitri;
     public GameObject ShowAns;
     public GameObject FadeAns;
@@ -80,20 +80,20 @@ public class HandleGamePlay : MonoBehaviour
         i = i.Trim();
         i = i.ToUpper();
         answer = dapan = i;
-        // checkdel, str and vitri are all indexed by answer slot and must stay the answer's
+        // checkdel, slots and vitri are all indexed by answer slot and must stay the answer's
         // length; vitri uses 100 to mean the slot holds no tile.
         checkdel = new bool[i.Length];
         for (int j = 0; j < checkdel.Length; j++)
         {
             checkdel[j] = false;
         }
-        str = new string[i.Length];
-        for (int j = 0; j < str.Length; j++)
+        slots = new string[i.Length];
+        for (int j = 0; j < slots.Length; j++)
         {
-            str[j] = string.Empty;
+            slots[j] = string.Empty;
         }
         vitri = new int[i.Length];
-        for (int j = 0; j < str.Length; j++)
+        for (int j = 0; j < slots.Length; j++)
         {
             vitri[j] = 100;
         }
@@ -107,24 +107,24 @@ public class HandleGamePlay : MonoBehaviour
             DapAn[j].gameObject.GetComponentInChildren<Text>().text = string.Empty;
         }
         // Pads with random letters up to 16 tiles; an answer of 16 or more letters gets no
-        // padding, and TraLoi must have at least s.Length buttons.
+        // padding, and TraLoi must have at least tiles.Length buttons.
         while (dapan.Length < 16)
         {
             int j = Random.Range(0, alpha.Length);
             dapan += alpha[j];
         }
-        // Draws a random remaining character each pass, so s is a shuffle of the answer plus
+        // Draws a random remaining character each pass, so tiles is a shuffle of the answer plus
         // padding.
         while (dapan.Length > 0)
         {
             int j = Random.Range(0, dapan.Length);
-            s += dapan[j];
+            tiles += dapan[j];
             dapan = dapan.Remove(j, 1);
         }
 
-        for (int j = 0; j < s.Length; j++)
+        for (int j = 0; j < tiles.Length; j++)
         {
-            TraLoi[j].gameObject.GetComponentInChildren<Text>().text = "" + s[j];
+            TraLoi[j].gameObject.GetComponentInChildren<Text>().text = "" + tiles[j];
         }
         if (dsach[GetData.getdata.level].category.Equals("artist"))
         {
@@ -157,22 +157,22 @@ public class HandleGamePlay : MonoBehaviour
     /// </summary>
     public void SelectDapAn(int i)
     {
-        if (nd.Length < answer.Length || str.Contains(" ") || str.Contains("\0"))
+        if (nd.Length < answer.Length || slots.Contains(" ") || slots.Contains("\0"))
         {
-            for (int j = 0; j < str.Length; j++)
+            for (int j = 0; j < slots.Length; j++)
             {
-                if (str[j].Equals(string.Empty) || str[j].Equals("\0"))
+                if (slots[j].Equals(string.Empty) || slots[j].Equals("\0"))
                 {
-                    str[j] = "" + s[i];
+                    slots[j] = "" + tiles[i];
                     vitri[j] = i;
                     break;
                 }
             }
             TraLoi[i].gameObject.SetActive(false);
             string temp = string.Empty;
-            for (int j = 0; j < str.Length; j++)
+            for (int j = 0; j < slots.Length; j++)
             {
-                temp += str[j];
+                temp += slots[j];
             }
             nd = temp;
             for (int j = 0; j < temp.Length; j++)
@@ -217,17 +217,17 @@ public class HandleGamePlay : MonoBehaviour
         {
             if (unsolved)
             {
-                Debug.Log(str[i]);
-                str[i] = "\0";
+                Debug.Log(slots[i]);
+                slots[i] = "\0";
                 if (vitri[i] != 100)
                 {
                     TraLoi[vitri[i]].gameObject.SetActive(true);
                     vitri[i] = 100;
                     DapAn[i].gameObject.GetComponentInChildren<Text>().text = string.Empty;
                     string tmp = string.Empty;
-                    for (int j = 0; j < str.Length; j++)
+                    for (int j = 0; j < slots.Length; j++)
                     {
-                        tmp += str[j];
+                        tmp += slots[j];
                     }
                     Debug.Log(tmp);
                     ControllSound.cs.PlaySound(SoundGame.tapDelAlpha);
@@ -262,11 +262,11 @@ public class HandleGamePlay : MonoBehaviour
         {
             for (int j = 0; j < TraLoi.Length; j++)
             {
-                // Reads s[j] for every TraLoi index, so s must be at least as long as TraLoi.
-                if (!answer.Contains("" + s[j]) && TraLoi[j].gameObject.activeInHierarchy)
+                // Reads tiles[j] for every TraLoi index, so tiles must be at least as long as TraLoi.
+                if (!answer.Contains("" + tiles[j]) && TraLoi[j].gameObject.activeInHierarchy)
                 {
                     TraLoi[j].gameObject.SetActive(false);
-                    Debug.Log("Vua xoa ki tu:" + s[j]);
+                    Debug.Log("Vua xoa ki tu:" + tiles[j]);
                     PlayerPrefs.SetInt("del", PlayerPrefs.GetInt("del") - 1);
                     txtdel.text = "" + (PlayerPrefs.GetInt("del") - 1);
                     break;
@@ -293,22 +293,22 @@ public class HandleGamePlay : MonoBehaviour
             // Contains(string.Empty) is true for any string, so this check always passes.
             if (nd.Contains(string.Empty) || nd.Contains("\0"))
             {
-                for (int j = 0; j < str.Length; j++)
+                for (int j = 0; j < slots.Length; j++)
                 {
-                    if (str[j].Equals(string.Empty) || str[j].Equals("\0"))
+                    if (slots[j].Equals(string.Empty) || slots[j].Equals("\0"))
                     {
-                        str[j] = "" + answer[j];
+                        slots[j] = "" + answer[j];
                         checkdel[j] = true;
                         for (int h = 0; h < TraLoi.Length; h++)
                         {
-                            if (s[h].Equals(answer[j]) && TraLoi[h].gameObject.activeInHierarchy)
+                            if (tiles[h].Equals(answer[j]) && TraLoi[h].gameObject.activeInHierarchy)
                             {
                                 TraLoi[h].gameObject.SetActive(false);
                                 // The charge happens only when a matching tile is still visible;
                                 // if none is, the slot is filled for free.
                                 PlayerPrefs.SetInt("open", PlayerPrefs.GetInt("open") - 1);
                                 txtopen.text = "" + (PlayerPrefs.GetInt("open") - 1);
-                                Debug.Log("Vua xoa ki tu:" + s[h]);
+                                Debug.Log("Vua xoa ki tu:" + tiles[h]);
                                 break;
                             }
                         }
@@ -316,9 +316,9 @@ public class HandleGamePlay : MonoBehaviour
                     }
                 }
                 string temp = string.Empty;
-                for (int j = 0; j < str.Length; j++)
+                for (int j = 0; j < slots.Length; j++)
                 {
-                    temp += str[j];
+                    temp += slots[j];
                 }
                 nd = temp;
                 for (int j = 0; j < temp.Length; j++)
@@ -414,11 +414,11 @@ public class HandleGamePlay : MonoBehaviour
     {
         if (unsolved)
         {
-            for (int i = 0; i < str.Length; i++)
+            for (int i = 0; i < slots.Length; i++)
             {
                 if (checkdel[i] == false)
                 {
-                    str[i] = "\0";
+                    slots[i] = "\0";
                 }
             }
             for (int i = 0; i < answer.Length; i++)
