@@ -62,43 +62,42 @@ public class HandleGamePlay : MonoBehaviour
         // Takes the digit at index 2 of the stored zip name, so "cd2.zip" gives "cd2" and shows
         // "CD1"; a name shorter than 3 characters or without a digit there throws.
         txtCD.text = GetCD();
-        string i = dsach[GetData.getdata.level].answer;
+        string answerText = dsach[GetData.getdata.level].answer;
         Debug.Log("so phan tu:" + dsach.Count);
-        Debug.Log("Dap An:" + i);
-        i = i.Trim();
+        Debug.Log("Dap An:" + answerText);
+        answerText = answerText.Trim();
         // Replace drops every copy of the space at once, so the string shrinks while j keeps
         // advancing; the trailing Trim and the Equals checks later rely on no spaces left.
-        for (int j = 0; j < i.Length; j++)
+        for (int j = 0; j < answerText.Length; j++)
         {
-            char a = i[j];
-            if (a.Equals(' '))
+            if (answerText[j].Equals(' '))
             {
-                i = i.Replace("" + i[j], "");
+                answerText = answerText.Replace("" + answerText[j], "");
                 Debug.Log(j);
             }
         }
-        i = i.Trim();
-        i = i.ToUpper();
-        answer = dapan = i;
+        answerText = answerText.Trim();
+        answerText = answerText.ToUpper();
+        answer = dapan = answerText;
         // checkdel, slots and vitri are all indexed by answer slot and must stay the answer's
         // length; vitri uses 100 to mean the slot holds no tile.
-        checkdel = new bool[i.Length];
+        checkdel = new bool[answerText.Length];
         for (int j = 0; j < checkdel.Length; j++)
         {
             checkdel[j] = false;
         }
-        slots = new string[i.Length];
+        slots = new string[answerText.Length];
         for (int j = 0; j < slots.Length; j++)
         {
             slots[j] = string.Empty;
         }
-        vitri = new int[i.Length];
+        vitri = new int[answerText.Length];
         for (int j = 0; j < slots.Length; j++)
         {
             vitri[j] = 100;
         }
         txtDapAn.text = "Đáp Án: " + dsach[GetData.getdata.level].vietname;
-        Debug.Log("Cau hoi:" + dsach[0].category + "va cau tra loi:" + i);
+        Debug.Log("Cau hoi:" + dsach[0].category + "va cau tra loi:" + answerText);
         // Only the first answer.Length slots are turned on, so the answer must not be longer than
         // DapAn.
         for (int j = 0; j < dapan.Length; j++)
