@@ -140,9 +140,9 @@ public class HandleGamePlay : MonoBehaviour
     private string GetCD()
     {
         string temp = PlayerPrefs.GetString("zipname").Replace(".zip", "").ToLower();
-        int hg = int.Parse("" + temp[2]);
-        hg--;
-        return "CD" + hg;
+        int number = int.Parse("" + temp[2]);
+        number--;
+        return "CD" + number;
     }
 
     private void Update()
