@@ -7,7 +7,7 @@ using System.Text;
 public class RSAManager
 {
     string salt;
-    string p = "PASSWORD_PLACEHOLDER";
+    string password = "PASSWORD_PLACEHOLDER";
 
     public static string saltkey = "SALT_KEY_PLACEHOLDER_0123456789A";
     /// <summary>
@@ -31,7 +31,7 @@ public class RSAManager
         {
             // Key and IV both come from the same password and salt, so the same input always gives
             // the same ciphertext.
-            var key = new Rfc2898DeriveBytes(p, Encoding.UTF8.GetBytes(salt));
+            var key = new Rfc2898DeriveBytes(password, Encoding.UTF8.GetBytes(salt));
 
             // Key first, then IV: both are drawn in order from one derive stream, and swapping the
             // order changes both values.
@@ -66,7 +66,7 @@ public class RSAManager
             string outStr = string.Empty;
             using (AesManaged aesAlg = new AesManaged())
             {
-                var key = new Rfc2898DeriveBytes(p, Encoding.UTF8.GetBytes(salt));
+                var key = new Rfc2898DeriveBytes(password, Encoding.UTF8.GetBytes(salt));
 
                 aesAlg.Key = key.GetBytes(aesAlg.KeySize / 8);
                 aesAlg.IV = key.GetBytes(aesAlg.BlockSize / 8);
